@@ -45,7 +45,7 @@ namespace TaPService
             lock (prayers) return ++prayers[prayerIndex].prayedForCount;
         }
 
-        public static void Main(string[] args)
+        static void Main(string[] args)
         {
             var host = new ServiceHost(new TaPService(), new Uri(args.Length > 0 ? args[0] : "http://localhost:8733/TaPService.svc"));
             host.AddServiceEndpoint(typeof(ITaPService), new BasicHttpBinding(), "");
