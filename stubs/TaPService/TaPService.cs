@@ -1,10 +1,9 @@
 // Stand-in for the prayer web service: the ITaPService contract over SOAP 1.1 (BasicHttpBinding)
-// through Mono's WCF ServiceHost, its WSDL at ?wsdl, requests held in memory, starting empty.
+// through Mono's WCF ServiceHost, requests held in memory, starting empty.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
-using System.ServiceModel.Description;
 using System.Threading;
 
 namespace TaPService
@@ -47,9 +46,8 @@ namespace TaPService
 
         static void Main(string[] args)
         {
-            var host = new ServiceHost(new TaPService(), new Uri(args.Length > 0 ? args[0] : "http://localhost:8733/TaPService.svc"));
+            var host = new ServiceHost(new TaPService(), new Uri(args[0]));
             host.AddServiceEndpoint(typeof(ITaPService), new BasicHttpBinding(), "");
-            host.Description.Behaviors.Add(new ServiceMetadataBehavior { HttpGetEnabled = true });
             host.Open();
             Thread.Sleep(Timeout.Infinite);
         }
