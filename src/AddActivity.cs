@@ -48,11 +48,12 @@ namespace TaPDroid
 
 
         /// <summary>
-        /// The screen closes whether or not the add succeeded; e.Error is not checked.
+        /// The screen closes only when the add succeeded; on an error the typed text stays.
         /// </summary>
         void client_AddPrayerCategoryCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            this.Finish();
+            if (e.Error == null)
+                this.Finish();
         }
         
     }

@@ -20,11 +20,12 @@ namespace TaPDroid
 
         protected override void OnCreate(Bundle bundle)
         {
-            // Taken from the static set by the list tap; it must be non-null and carry a
+            // Taken from the static set by the list tap, null in a restarted process; it must carry a
             // prayerDate, or the lines below throw.
             prayer = Activity1.currentPrayer;
 
             base.OnCreate(bundle);
+            if (prayer == null) { Finish(); return; }
 
             // Set our view from the "PrayerDetails" layout resource
             SetContentView(Resource.Layout.PrayerDetails);

@@ -107,13 +107,13 @@ public class JobsTests : IDisposable
         Device.Command("tap PrayedForButton");
         Assert.True(Until(() => Device.Command("").Contains("PrayedFor: 2 Prayed For")));
 
-        Environment.SetEnvironmentVariable("TAP_SERVICE_URL", "http://localhost:1/TaPService.svc");
+        Environment.SetEnvironmentVariable("TAP_SERVICE_URL", "http://localhost:1");
         Device.Command("tap PrayedForButton");
         Assert.True(Until(() => Device.Command("").Contains("PrayedFor: 1 Prayed For")));
     }
 
     [Fact]
-    public void Add_SendsTheTypedText_AndCloses()
+    public void Add_SendsTheTypedText_AndCloses_OrStaysWhenItFails()
     {
         Start();
         Device.Command("tap AddButton");
@@ -121,6 +121,11 @@ public class JobsTests : IDisposable
         Device.Command("tap AddPrayerButton");
         Assert.True(Until(() => Device.Command("").StartsWith("== Thoughts and Prayers ==")));
         Assert.Equal("please pray for rain", service.GetPrayerListPartial(1, true, 0, true)[0].prayerMessage);
+
+        Device.Command("tap AddButton");
+        Environment.SetEnvironmentVariable("TAP_SERVICE_URL", "http://localhost:1");
+        Device.Command("tap AddPrayerButton");
+        Assert.StartsWith("== Add New Prayer ==", Device.Command("wait"));
     }
 
     [Fact]
