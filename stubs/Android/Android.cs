@@ -48,7 +48,7 @@ namespace Android.App
 
     public class Activity : Context
     {
-        // The back stack, top last; its lock is the UI side, held while a typed command is handled.
+        // The back stack, top last; its lock stands for the UI thread.
         internal static readonly List<Activity> Stack = new List<Activity>();
         internal View Content;
 
@@ -84,7 +84,6 @@ namespace Android.Views
         public event EventHandler Click;
         internal void PerformClick() { Click?.Invoke(this, EventArgs.Empty); }
 
-        // This view and all below it, in layout order.
         internal IEnumerable<View> All()
         {
             return new[] { this }.Concat((this as ViewGroup)?.Children.SelectMany(c => c.All()) ?? Enumerable.Empty<View>());
@@ -108,7 +107,6 @@ namespace Android.Views
         readonly Type layouts;
         readonly string folder;
 
-        // The app's Resource class is the one its ResourceDesignerAttribute names.
         internal LayoutInflater(Assembly app)
         {
             Type resource = app.GetType(app.GetCustomAttribute<ResourceDesignerAttribute>().FullName);

@@ -7,10 +7,9 @@ namespace net.cloudapp.tapdataservice {
     using System.Xml.Serialization;
 
     [WebServiceBinding(Name="BasicHttpBinding_ITaPService", Namespace="http://tempuri.org/")]
-    public partial class BasicHttpBinding_ITaPService : SoapHttpClientProtocol {
+    public class BasicHttpBinding_ITaPService : SoapHttpClientProtocol {
 
         public BasicHttpBinding_ITaPService() {
-            // The setting TAP_SERVICE_URL points the app at another service, such as one on this machine.
             this.Url = Environment.GetEnvironmentVariable("TAP_SERVICE_URL") ?? "http://tapdataservice.cloudapp.net/TaPService.svc";
         }
 
@@ -26,7 +25,7 @@ namespace net.cloudapp.tapdataservice {
         }
 
         [SoapDocumentMethod("http://tempuri.org/ITaPService/AddPrayerCategory")]
-        public void AddPrayerCategory([XmlElement(IsNullable=true)] string deviceId, [XmlElement(IsNullable=true)] string message, int category, [XmlIgnore] bool categorySpecified) {
+        public void AddPrayerCategory(string deviceId, string message, int category, [XmlIgnore] bool categorySpecified) {
             this.Invoke("AddPrayerCategory", new object[] { deviceId, message, category, categorySpecified });
         }
 
@@ -39,7 +38,7 @@ namespace net.cloudapp.tapdataservice {
         }
 
         [SoapDocumentMethod("http://tempuri.org/ITaPService/PrayedFor")]
-        public void PrayedFor(int prayerIndex, [XmlIgnore] bool prayerIndexSpecified, [XmlElement(IsNullable=true)] string deviceId, out int PrayedForResult, [XmlIgnore] out bool PrayedForResultSpecified) {
+        public void PrayedFor(int prayerIndex, [XmlIgnore] bool prayerIndexSpecified, string deviceId, out int PrayedForResult, [XmlIgnore] out bool PrayedForResultSpecified) {
             object[] results = this.Invoke("PrayedFor", new object[] { prayerIndex, prayerIndexSpecified, deviceId });
             PrayedForResult = (int)results[0];
             PrayedForResultSpecified = (bool)results[1];
@@ -55,16 +54,14 @@ namespace net.cloudapp.tapdataservice {
     }
 
     [XmlType(Namespace="http://schemas.datacontract.org/2004/07/TaPService")]
-    public partial class PrayerInfo {
+    public class PrayerInfo {
 
         public int prayedForCount { get; set; }
 
-        [XmlElement(IsNullable=true)]
         public DateTime? prayerDate { get; set; }
 
         public int prayerIndex { get; set; }
 
-        [XmlElement(IsNullable=true)]
         public string prayerMessage { get; set; }
     }
 
@@ -72,7 +69,7 @@ namespace net.cloudapp.tapdataservice {
 
     public delegate void PrayedForCompletedEventHandler(object sender, PrayedForCompletedEventArgs e);
 
-    public partial class PrayedForCompletedEventArgs : AsyncCompletedEventArgs {
+    public class PrayedForCompletedEventArgs : AsyncCompletedEventArgs {
 
         private object[] results;
 
