@@ -11,13 +11,14 @@ using System.Collections.Generic;
 namespace TaPDroid
 {
     /// <summary>
-    /// Holds the loaded requests and builds their list rows; pages are 20 items.
+    /// Holds the loaded requests and builds their list rows; pages are 20 items, and a failed load
+    /// keeps the items it had.
     /// </summary>
     class PrayerAdapter : BaseAdapter
     {
         Activity context;
 
-        public List<PrayerInfo> items;
+        public List<PrayerInfo> items = new List<PrayerInfo>();
 
         public PrayerAdapter(Activity con)
         {
@@ -32,8 +33,14 @@ namespace TaPDroid
 
             // Offset is the current item count, so with 40 items loaded the next call asks for
             // items 40 to 59.
-            PrayerInfo[] prayers = client.GetPrayerListPartial(20,true, items.Count, true);
-            items.AddRange(prayers);
+            try
+            {
+                PrayerInfo[] prayers = client.GetPrayerListPartial(20,true, items.Count, true);
+                items.AddRange(prayers);
+            }
+            catch (System.Exception)
+            {
+            }
         }
 
         public void Refresh()
@@ -41,7 +48,13 @@ namespace TaPDroid
             BasicHttpBinding_ITaPService client = new BasicHttpBinding_ITaPService();
 
             // Starts over from offset 0, discarding pages loaded earlier.
-            items = client.GetPrayerListPartial(20, true, 0, true).ToList();
+            try
+            {
+                items = client.GetPrayerListPartial(20, true, 0, true).ToList();
+            }
+            catch (System.Exception)
+            {
+            }
         }
 
         public override int Count

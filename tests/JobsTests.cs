@@ -71,7 +71,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void More_AppendsTheRest_AndRefresh_ShowsTheFirst20WithANewRequestOnTop()
+    public void More_AppendsTheRest_AndRefresh_ShowsTheFirst20WithANewRequestOnTop_OrKeepWhatIsShownWhenUnreachable()
     {
         Add(25);
         Start();
@@ -83,6 +83,10 @@ public class JobsTests : IDisposable
         screen = Device.Command("tap RefreshButton");
         Assert.Contains("[0] textMessage: added since", screen);
         Assert.DoesNotContain("[20]", screen);
+
+        Environment.SetEnvironmentVariable("TAP_SERVICE_URL", "http://localhost:1");
+        Assert.Contains("[19]", Device.Command("tap MoreButton"));
+        Assert.DoesNotContain("[0]", Start());
     }
 
     [Fact]
