@@ -45,7 +45,7 @@ namespace TaPDroid
                     Activity1.deviceId = Guid.Parse(reader.ReadLine());
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 //if we can't do this, just don't use it.
             }
